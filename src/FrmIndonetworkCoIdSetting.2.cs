@@ -11,7 +11,6 @@ using Obsalin.Shared;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Sunny.UI;
-using Z.ExtensionMethods;
 namespace Obsalin
 {
     public partial class FrmIndonetworkCoIdSetting : UIEditForm

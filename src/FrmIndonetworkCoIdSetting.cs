@@ -138,7 +138,7 @@ namespace Obsalin
         }
         public void TranslateForm()
         {
-            var CT = BaseConfig<CT>.Current;
+            var CT = BaseConfig<UiTextConfig>.Current;
             Text = CT.Options;
             TabOptions.Text = CT.Options;
             TabFilters.Text = CT.Filters;
@@ -186,7 +186,7 @@ namespace Obsalin
                 App.Debug(""+ ex.Message , ("日旒旒族旒"));
             }
 
-            FilterPhoneInitialInfo.Text = s + ("纻纵") + BaseConfig<CT>.Current.PhoneInitial;
+            FilterPhoneInitialInfo.Text = s + ("纻纵") + BaseConfig<UiTextConfig>.Current.PhoneInitial;
         }
 
         protected override void Dispose(bool disposing)

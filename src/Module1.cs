@@ -7,6 +7,12 @@ using System.Text;
 
 internal class Module1
 {
+    /// <summary>Hands the text back unchanged; the key is not used.</summary>
+    public static string SERT(string text, int key)
+    {
+        return text;
+    }
+
     public static string Xor(string text, int key)
     {
         // Callers from any other assembly get null instead of text.
