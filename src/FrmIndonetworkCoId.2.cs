@@ -32,6 +32,7 @@ namespace Obsalin
 							}
 							this.AddLog(BaseConfig<UiTextConfig>.Current.PleaseLogin, Module1.SERT("껺껝껕껜", 96251571), true);
 							this.ShowWarningDialog(BaseConfig<UiTextConfig>.Current.PleaseLogin, true);
+							break;
 						}
 					}
 
@@ -41,6 +42,7 @@ namespace Obsalin
 					{
 						this.AddLog(Module1.SERT("", 460880760), Module1.SERT("", 1071126264), true);
 						this.StopScrape();
+						break;
 					}
 
 					step = 3;
@@ -49,6 +51,7 @@ namespace Obsalin
 					{
 						this.AddLog(Module1.SERT("", 2015334126), Module1.SERT("뺚뺽뺵뺼", 1480965843), true);
 						this.StopScrape();
+						break;
 					}
 
 					int locationIndex = 0;
@@ -74,7 +77,7 @@ namespace Obsalin
 
 							step = 6;
 							Element[] locations = await this.Driver.XPathAsync(Module1.SERT("ꯥꯥꮮꮣꮼꮑꮩꮥꮤꮾꮫꮣꮤꮹꯢꮊꮩꮦꮫꮹꮹꯦꯪ꯭ꮦꮥꮩꮫꮾꮣꮥꮤ꯭ꯣꮗꯥꮹꮧꮫꮦꮦ", 334998474));
-							if (locations.Length > 0)
+							if (locationIndex < locations.Length)
 							{
 								data.Location = await locations[locationIndex].EvaluateFunctionAsync<string>(Module1.SERT("", 78930640), new object[]
 								{
@@ -108,6 +111,7 @@ namespace Obsalin
 					if (pager == null)
 					{
 						this.AddLog(BaseConfig<UiTextConfig>.Current.LinkNextPageNotFound, Module1.SERT("蒁蒦蒮蒧", 1703511240), true);
+						break;
 					}
 
 					step = 11;

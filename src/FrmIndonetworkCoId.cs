@@ -93,7 +93,7 @@ namespace Obsalin
             timerSaveToDb.Enabled = false;
 
             // Stamped before saving so the stored session records when the run ended.
-            Session.LastUpdate = DateTime.Now;
+            Session.LastUpdate = DateTime.UtcNow;
             SaveSession(false);
         }
 
