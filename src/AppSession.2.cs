@@ -1,16 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Sunny.UI;
 
 namespace Obsalin
 {
-    public partial class FrmIndonetworkCoIdSetting : UIEditForm
-    {
-    }
-
-    // AppSession.cs
-    #region AppSession.cs
-
     public class AppSession
     {
         public string Code { get; set; }
@@ -85,6 +77,4 @@ namespace Obsalin
             LastUpdate = DateTime.UtcNow;
         }
     }
-
-    #endregion
 }

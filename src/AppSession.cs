@@ -1,8 +1,8 @@
 /*
- * Holds the state of one directory run next to an empty partial settings form class. An AppSession
- * is built once from a code, a name and settings. Its constructor sets every other field: blank
- * search text, a limit of 10 targets, paging and scrolling from 1, flags off, empty lists and zero
- * counters. SetData later swaps in the results and logs together and refreshes the timestamp.
+ * Holds the state of one directory run. An AppSession is built once from a code, a name and
+ * settings. Its constructor sets every other field: blank search text, a limit of 10 targets,
+ * paging and scrolling from 1, flags off, empty lists and zero counters. SetData later swaps in the
+ * results and logs together and refreshes the timestamp.
  */
 using System;
 using System.Collections.Generic;
@@ -10,13 +10,8 @@ using System.Windows.Forms;
 using Obsalin.Shared;
 using Newtonsoft.Json;
 using System.Net.Http;
-using Sunny.UI;
 namespace Obsalin
 {
-    public partial class FrmIndonetworkCoIdSetting : UIEditForm
-    {
-    }
-
     public class AppSession
     {
         public string Code { get; set; }
