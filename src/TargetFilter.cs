@@ -5,7 +5,7 @@ namespace Obsalin
     {
         public string ExtId { get; set; }
 
-        public bool fu(LeadTarget target)
+        public bool Matches(LeadTarget target)
         {
             return target.ExtId == ExtId;
         }
