@@ -91,7 +91,7 @@ namespace Obsalin
 							{
 								TargetFilter filter = new TargetFilter();
 								step = 8;
-								filter.ExtId = CollectionsEx.Last(global::Extensions.Split(data.Url, Module1.SERT("泊", 1628204263), StringSplitOptions.None));
+								filter.ExtId = data.Url.Split(Module1.SERT("泊", 1628204263), StringSplitOptions.None).Last();
 								if (this.Session.Targets.Where(filter.Matches).Count() == 0)
 								{
 									this.Session.Targets.Add(new LeadTarget(filter.ExtId, data.Name, data.Url, this.ToolCode, this.Session.SearchKeyword));

@@ -2,8 +2,6 @@
  * Stand-in for SunnyUI (not served here): only the types and members this plug-in uses, each built
  * on the Windows Forms control it extends.
  */
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace Sunny.UI
@@ -38,13 +36,5 @@ namespace Sunny.UI
     public class BaseConfig<T> where T : new()
     {
         public static T Current { get; set; } = new T();
-    }
-
-    public static class CollectionsEx
-    {
-        public static T Last<T>(IEnumerable<T> source)
-        {
-            return Enumerable.Last(source);
-        }
     }
 }
