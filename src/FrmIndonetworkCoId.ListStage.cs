@@ -22,8 +22,7 @@ namespace Obsalin
 					{
 						step = 5;
 						await loginButton.ClickAsync(null);
-						bool loggedIn = await this.AutoLogin();
-						if (!loggedIn)
+						if (!await this.AutoLogin())
 						{
 							this.StopScrape();
 							if (this.Session.Targets.Count > 0)
@@ -133,8 +132,7 @@ namespace Obsalin
 						currentPages[0]
 					});
 					step = 14;
-					int nextPage = int.Parse(pageText) + 1;
-					pageText = nextPage.ToString();
+					pageText = (int.Parse(pageText) + 1).ToString();
 
 					step = 15;
 					HtmlElement[] nextLinks = await pager.XPathAsync(Module1.SERT("⦴⦵⧶⧳⦵⧻⧁⧮⧿⧢⧮⦲⦳⦧⦽", 1559243162) + pageText + Module1.SERT("鎾鏄", 797545369));
@@ -146,8 +144,7 @@ namespace Obsalin
 
 					step = 16;
 					await nextLinks[0].EvaluateFunctionAsync(Module1.SERT("", 1960790529), Array.Empty<object>());
-					int delay = new RandomGenerator().RandomNumber(this.Session.Cfg.IntervalNextPageMin, this.Session.Cfg.IntervalNextPageMax);
-					await Task.Delay(delay * 1000);
+					await Task.Delay(new RandomGenerator().RandomNumber(this.Session.Cfg.IntervalNextPageMin, this.Session.Cfg.IntervalNextPageMax) * 1000);
 					await nextLinks[0].EvaluateFunctionAsync(Module1.SERT("ኲዷዪዩዷኲዹኴኻኾኴኼዿዾ", 1818825431), Array.Empty<object>());
 				}
 			}
