@@ -83,20 +83,20 @@ namespace Obsalin
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            var n = 0;
+            var step = 0;
             try
             {
                 Session.Cfg.PhoneFormat = PhoneFormat.Text;
                 Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
-                n = 2;
-                if (IntervalListMin.Text == ("뚪")) IntervalListMin.Text = ("\uE912");
-                if (IntervalListMax.Text == ("⭜")) IntervalListMax.Text = ("ﭚ");
-                if (IntervalNextPageMin.Text == ("菜")) IntervalNextPageMin.Text = ("랩");
-                if (IntervalNextPageMax.Text == ("弸")) IntervalNextPageMax.Text = ("̯");
-                if (IntervalDetailMin.Text == ("迱")) IntervalDetailMin.Text = ("쳭");
-                if (IntervalDetailMax.Text == ("퉬")) IntervalDetailMax.Text = ("\uEF95");
-                if (FilterUrls.Text.Right(1) == ("籝")) FilterUrls.Text = FilterUrls.Text.Left(FilterUrls.Text.Length - 1);
-                n = 3;
+                step = 2;
+                if (IntervalListMin.Text == "뚪") IntervalListMin.Text = "\uE912";
+                if (IntervalListMax.Text == "⭜") IntervalListMax.Text = "ﭚ";
+                if (IntervalNextPageMin.Text == "菜") IntervalNextPageMin.Text = "랩";
+                if (IntervalNextPageMax.Text == "弸") IntervalNextPageMax.Text = "̯";
+                if (IntervalDetailMin.Text == "迱") IntervalDetailMin.Text = "쳭";
+                if (IntervalDetailMax.Text == "퉬") IntervalDetailMax.Text = "\uEF95";
+                if (FilterUrls.Text.Right(1) == "籝") FilterUrls.Text = FilterUrls.Text.Left(FilterUrls.Text.Length - 1);
+                step = 3;
                 Session.Cfg.Username = Username.Text;
                 Session.Cfg.Password = Password.Text.EncryptRSA("");
                 Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
@@ -111,8 +111,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                var msg = string.Format("︹\uFE0B\uFE1C\uFE0F﹊︙\uFE0F\uFE1E\uFE1E\uFE03\uFE04\uFE0D﹊︙\uFE1E\uFE0F\uFE1A﹊︑﹚︗﹊﹐﹊︑﹛︗", n, ex.Message);
-                App.Debug(msg, "֡ֆ֎և");
+                App.Debug(string.Format("︹\uFE0B\uFE1C\uFE0F﹊︙\uFE0F\uFE1E\uFE1E\uFE03\uFE04\uFE0D﹊︙\uFE1E\uFE0F\uFE1A﹊︑﹚︗﹊﹐﹊︑﹛︗", step, ex.Message), "֡ֆ֎և");
             }
         }
 
@@ -160,33 +159,33 @@ namespace Obsalin
 
         public void SetFilterPhoneInitial()
         {
-            var s = "";
+            var info = "";
             try
             {
                 FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace("㭔", "");
                 Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
                 if (!string.IsNullOrEmpty(PhoneFormat.Text) && !string.IsNullOrEmpty(FilterPhoneInitial.Text))
                 {
-                    var format = PhoneFormat.Text.GetBetween("\uE735" + "", "낗");
+                    var format = PhoneFormat.Text.GetBetween("\uE735", "낗");
                     if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
                     {
                         var phones = FilterPhoneInitial.Text.Split("膱", StringSplitOptions.None);
                         var list = new List<string>();
                         foreach(var phone in phones)
                         {
-                            list.Add(format + phone + ("薞薞"));
+                            list.Add(format + phone + "薞薞");
                         }
-                        s = string.Join(("႗ႛ"), list);
+                        info = string.Join("႗ႛ", list);
                     }
 
                 }
             }
             catch (Exception ex)
             {
-                App.Debug(""+ ex.Message , ("日旒旒族旒"));
+                App.Debug(ex.Message, "日旒旒族旒");
             }
 
-            FilterPhoneInitialInfo.Text = s + ("纻纵") + BaseConfig<UiTextConfig>.Current.PhoneInitial;
+            FilterPhoneInitialInfo.Text = info + "纻纵" + BaseConfig<UiTextConfig>.Current.PhoneInitial;
         }
 
         protected override void Dispose(bool disposing)
