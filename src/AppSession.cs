@@ -68,7 +68,7 @@ namespace Obsalin
             Name = name;
             LastProcess = "";
             SearchKeyword = "";
-            Category = global::Module1.SERT("⛊⛢⛴⛮⛩⚧⛗⛢⛵⛦⛫⛦⛳⛦⛩⚧⛎⛩⛣⛲⛴⛳⛵⛮", 1165239943);
+            Category = Module1.SERT("⛊⛢⛴⛮⛩⚧⛗⛢⛵⛦⛫⛦⛳⛦⛩⚧⛎⛩⛣⛲⛴⛳⛵⛮", 1165239943);
             TargetLimit = 10;
             IsDebug = false;
             IsLoadImage = false;
